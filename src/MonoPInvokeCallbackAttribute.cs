@@ -1,0 +1,8 @@
+using System;
+
+public sealed class MonoPInvokeCallbackAttribute : Attribute
+{
+    public MonoPInvokeCallbackAttribute(Type type)
+    {
+    }
+}
