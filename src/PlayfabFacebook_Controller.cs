@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using PlayFab;
 using PlayFab.ClientModels;
+using Facebook.Unity;
 
 public class PlayfabFacebook_Controller : MonoBehaviour
 {
@@ -66,6 +67,51 @@ public class PlayfabFacebook_Controller : MonoBehaviour
         PlayFabSettings.TitleId = playFabTitleId;
     }
 
+    // Login to facebook with our permissions, then keep the user's information
+    public void LoginToFacebook()
+    {
+        FB.LogInWithReadPermissions(_permissions, (ILoginResult result) =>
+        {
+            if (FB.IsLoggedIn)
+            {
+                FB.API("/me", HttpMethod.GET, GetFacebookUserInfo);
+            }
+        });
+    }
+
+    void GetFacebookUserInfo(IGraphResult result)
+    {
+        FBUserInfo = new Dictionary<string, object>(result.ResultDictionary);
+        FacebookUserId = FBUserInfo["id"].ToString();
+        FacebookUserName = FBUserInfo["name"].ToString();
+        StartCoroutine(GetTextureFromGraphResult(PictureUrl(FacebookUserId), (Texture2D texture) =>
+        {
+            FacebookUserProfilePicture = Sprite.Create(texture, new Rect(0, 0, PictureWidth, PictureHeight), Vector2.zero);
+        }));
+        SetupUserInformation();
+    }
+
+    string PictureUrl(string id)
+    {
+        return "https://graph.facebook.com/" + id + "/picture?type=square&height=" + PictureHeight + "&width=" + PictureWidth;
+    }
+
+    // Logout of facebook and forget what we keep of this session
+    public void LogoutOfFacebook()
+    {
+        FB.LogOut();
+        _IsLoginToFacebook = false;
+        _IsLoginToPlayfab = false;
+        PlayFabUserId = null;
+        FacebookUserId = null;
+        FacebookUserName = null;
+        FacebookUserProfilePicture = null;
+        FBUserInfo = null;
+        _UserDataResults = null;
+        GotPlayerDataComplete = false;
+        PlayerHighScore = null;
+    }
+
     void SetupUserInformation()
     {
         _IsLoginToFacebook = true;
@@ -95,6 +141,7 @@ public class PlayfabFacebook_Controller : MonoBehaviour
             // Send this token to PlayFab with the title ID - this will create a new account 
             // or log in to an existing account in our PlayFab system
             TitleId = PlayFabSettings.TitleId,
+            AccessToken = AccessToken.CurrentAccessToken.TokenString,
             CreateAccount = true
         };
 
@@ -275,7 +322,7 @@ public class PlayfabFacebook_Controller : MonoBehaviour
     {
         // Get the url of the facebook profile picture and update our current playfab server to display this 
         // new url. and gets the image 
-        string url = "https://graph.facebook.com/" + x + "/picture?type=square&height=100&width=100";
+        string url = PictureUrl(x);
 
         var request = new UpdateAvatarUrlRequest
         {

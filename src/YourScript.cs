@@ -59,8 +59,12 @@ public class YourScript : MonoBehaviour
         playerHighScore.text = _PlayFabfb_controller.PlayerHighScore;
     }
 
+    // Wait for the login, then show the user's profile
     void AlreadyLogin()
     {
+        StartCoroutine(WaitingToGetPlayfabLogin());
+        StartCoroutine(WaitToGetUserName());
+        StartCoroutine(WaitToGetProfilePicture());
     }
 
     #region Login section
@@ -85,8 +89,12 @@ public class YourScript : MonoBehaviour
             playerHighScore.text = "";
 
             leaderboardPanel.SetActive(false);
+            _PlayFabfb_controller.LogoutOfFacebook();
             return;
         }
+
+        _PlayFabfb_controller.LoginToFacebook();
+        AlreadyLogin();
     }
 
     IEnumerator WaitingToGetPlayfabLogin()

@@ -61,8 +61,12 @@ public class YourScript2 : MonoBehaviour
         playerHighScore.text = _PlayFabfb_controller.PlayerHighScore;
     }
 
+    // Wait for the login, then show the user's profile
     void AlreadyLogin()
     {
+        StartCoroutine(WaitingToGetPlayfabLogin());
+        StartCoroutine(WaitToGetUserName());
+        StartCoroutine(WaitToGetProfilePicture());
     }
 
     #region Login section
@@ -87,8 +91,12 @@ public class YourScript2 : MonoBehaviour
             playerHighScore.text = "";
 
             leaderboardPanel.SetActive(false);
+            _PlayFabfb_controller.LogoutOfFacebook();
             return;
         }
+
+        _PlayFabfb_controller.LoginToFacebook();
+        AlreadyLogin();
     }
 
     IEnumerator WaitingToGetPlayfabLogin()
