@@ -297,12 +297,18 @@ namespace UnityEngine
         }
     }
 
-    // The saved game, read from PlayerPrefs.txt (key=value lines) in the working directory
+    // The saved game, read once from PlayerPrefs.txt (key=value lines) in the working directory
     public static class PlayerPrefs
     {
+        static Dictionary<string, string> saved;
+
         static Dictionary<string, string> Saved()
         {
-            var saved = new Dictionary<string, string>();
+            if (saved != null)
+            {
+                return saved;
+            }
+            saved = new Dictionary<string, string>();
             if (File.Exists("PlayerPrefs.txt"))
             {
                 foreach (var line in File.ReadAllLines("PlayerPrefs.txt").Where(l => l.Contains('=')))
