@@ -288,7 +288,7 @@ public class PlayfabFacebook_Controller : MonoBehaviour
             },
                 (result) =>
                 { _GetUserData(); },
-                (error) => { });
+                PlayFabErrorCallback);
         }
     }
 

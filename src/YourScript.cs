@@ -56,7 +56,11 @@ public class YourScript : MonoBehaviour
 
     private void LateUpdate()
     {
-        playerHighScore.text = _PlayFabfb_controller.PlayerHighScore;
+        // Show the cached high score once there is one, so the cleared and fallback texts stay
+        if (_PlayFabfb_controller.PlayerHighScore != null)
+        {
+            playerHighScore.text = _PlayFabfb_controller.PlayerHighScore;
+        }
     }
 
     // Wait for the login, then show the user's profile
@@ -207,15 +211,15 @@ public class YourScript : MonoBehaviour
             return;
         }
 
-        // Check if the field is empty
-        if (scoreField.text == "")
+        // Check if the field is empty or not a number
+        if (scoreField.text == "" || !int.TryParse(scoreField.text, out int score))
         {
             return;
         }
 
         // Get the number save in the star "scoreField" and save it in the leaderboard 
         // we call LeaderBoardName just because we only have one, we save the score here in this script
-        _PlayFabfb_controller.UpdateStat(LeaderBoardName, int.Parse(scoreField.text));
+        _PlayFabfb_controller.UpdateStat(LeaderBoardName, score);
 
         // Update player name and record
         StartCoroutine(WaitToGetPlayerData());

@@ -144,7 +144,7 @@ public class GameTests
         Assert.False(PlayfabFacebook_Controller.SharedInstance._IsLoginToFacebook);
         Assert.Equal("Your not signed into Facebook", (string)scene.screen.userName.text);
         Assert.Equal("Login to FB", (string)scene.screen.ButtonText.text);
-        Assert.True(string.IsNullOrEmpty(scene.screen.playerHighScore.text));
+        Assert.Equal("", (string)scene.screen.playerHighScore.text);
         Assert.Null(scene.screen.profilePicture.sprite);
         Assert.False(scene.screen.leaderboardPanel.activeSelf);
 
@@ -166,6 +166,8 @@ public class GameTests
         scene.Command("score 500");
         Assert.Equal("500", (string)scene.screen.playerHighScore.text);
         scene.Command("score 200");
+        Assert.Equal("500", (string)scene.screen.playerHighScore.text);
+        Assert.DoesNotContain("Exception", Output(() => scene.Command("score abc")));
         Assert.Equal("500", (string)scene.screen.playerHighScore.text);
         scene.Command("leaderboard");
         Assert.Equal("200", (string)Assert.Single(Entries(scene)).ScoreText.text);
