@@ -60,10 +60,10 @@ public class GPGS_Manager : MonoBehaviour
     {
         if(Social.localUser.authenticated)
         {
-            Social.ReportScore(System.Int64.Parse(score.ToString()), LeaderBoardID,(bool success) => {
+            Social.ReportScore(score, LeaderBoardID,(bool success) => {
                 if(success)
                 {
-                    Debug.Log("Score Posted success! = " + System.Int64.Parse(score.ToString()));
+                    Debug.Log("Score Posted success! = " + score);
                 }
                 else
                 {

@@ -284,7 +284,7 @@ public class PlayfabFacebook_Controller : MonoBehaviour
 
             PlayFabClientAPI.UpdateUserData(new UpdateUserDataRequest()
             {
-                Data = new Dictionary<string, string>() { { "Highscore", "" + highest + "" } }
+                Data = new Dictionary<string, string>() { { "Highscore", highest.ToString() } }
             },
                 (result) =>
                 { _GetUserData(); },
@@ -308,7 +308,7 @@ public class PlayfabFacebook_Controller : MonoBehaviour
                 _UserDataResults = result; // We save this result to be cached
 
                 // Keeping our PlayerHighScore value cached locally
-                PlayerHighScore = _UserDataResults.Data["Highscore"].Value.ToString();
+                PlayerHighScore = _UserDataResults.Data["Highscore"].Value;
                 GotPlayerDataComplete = true;
             }
         }, 

@@ -116,7 +116,7 @@ public class YourScript : MonoBehaviour
         yield return new WaitUntil(() => _PlayFabfb_controller.GotPlayerDataComplete == true);
         try
         {
-            playerHighScore.text = _PlayFabfb_controller._UserDataResults.Data["Highscore"].Value.ToString();
+            playerHighScore.text = _PlayFabfb_controller._UserDataResults.Data["Highscore"].Value;
         }
         catch (Exception e)
         {

@@ -31,10 +31,10 @@ public class glove_Manager : MonoBehaviour
             Debug.Log("Current gloves string is = " + PlayerPrefs.GetString("PurchaseList"));
             foreach (string item in string_purchased_item_list=PlayerPrefs.GetString("PurchaseList").Split(',').ToList())
             {
-                Debug.Log("Current gloves in List are = " + item.ToString());
+                Debug.Log("Current gloves in List are = " + item);
                 if (!IAP_Manager.Purchased_Items_list.Contains(int.Parse(item)))
                 {
-                    Debug.Log("Current gloves added in the List are = " + item.ToString());
+                    Debug.Log("Current gloves added in the List are = " + item);
                     IAP_Manager.Purchased_Items_list.Add(int.Parse(item));
                 }
 
