@@ -272,7 +272,7 @@ public class PlayfabFacebook_Controller : MonoBehaviour
         {
             highest = int.Parse(_UserDataResults.Data["Highscore"].Value);
         }
-        catch (System.Exception e)
+        catch (System.Exception)
         {
             highest = score;
         }

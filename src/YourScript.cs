@@ -118,7 +118,7 @@ public class YourScript : MonoBehaviour
         {
             playerHighScore.text = _PlayFabfb_controller._UserDataResults.Data["Highscore"].Value;
         }
-        catch (Exception e)
+        catch (Exception)
         {
             playerHighScore.text = "no games played";
         }

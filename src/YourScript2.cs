@@ -120,7 +120,7 @@ public class YourScript2 : MonoBehaviour
         {
             playerHighScore.text = _PlayFabfb_controller._UserDataResults.Data["Highscore"].Value;
         }
-        catch (Exception e)
+        catch (Exception)
         {
             playerHighScore.text = "no games played";
         }
