@@ -318,11 +318,11 @@ public class PlayfabFacebook_Controller : MonoBehaviour
             });
         }
 
-    public void SetNewPlayerData(string x)
+    public void SetNewPlayerData(string facebookUserId)
     {
         // Get the url of the facebook profile picture and update our current playfab server to display this 
         // new url. and gets the image 
-        string url = PictureUrl(x);
+        string url = PictureUrl(facebookUserId);
 
         var request = new UpdateAvatarUrlRequest
         {
